@@ -5,6 +5,18 @@ using UnityEngine.Tilemaps;
 using UnityEngine;
 
 /// <summary>
+/// What the board takes: wait holds input while a move resolves.
+/// </summary>
+public enum GameState
+{
+    wait,
+    move,
+    pause,
+    win,
+    lose
+}
+
+/// <summary>
 /// Owns the grid of pieces and runs the cycle of destroy, drop, refill, cascade and deadlock
 /// shuffle.
 /// </summary>
@@ -12,7 +24,7 @@ public class Board : MonoBehaviour
 {
     [Header("Board Data")]
     public World WorldData;//Call the object here
-    [SerializeField] private int currentLevel; //Chosen when the player selects a level to play
+    public int currentLevel; //Chosen when the player selects a level to play
     [Tooltip("Current state of game depends on the game state. Whether player can move pieces or just the UI")]
     public GameState currentState = GameState.move;
 
@@ -538,12 +550,15 @@ public class Board : MonoBehaviour
     {
         yield return new WaitForSeconds(Refilldelay);
         RefillBoard();
-        while (MatchesOnBoard())
+        // The refilled pieces land and have their lines looked for before the board is checked.
+        yield return new WaitForSeconds(Refilldelay);
+        if (MatchesOnBoard())
         {
             streakValue++;
             
             DestroyMatches();//destroy matches on refill
-            yield return new WaitForSeconds(Refilldelay * 2);
+            // DestroyMatches starts the next drop and refill, which carries the cascade on.
+            yield break;
         }
         findMatches.currentMatches.Clear();
         currentSushi = null;
@@ -552,8 +567,9 @@ public class Board : MonoBehaviour
             ShuffleBoard();
         }
         yield return new WaitForSeconds(Refilldelay);
-        // A pause set during the cascade is kept instead of being overwritten by move.
-        if(currentState != GameState.pause)
+        // Only a board waiting on its move goes back to move: a pause, win or loss set during the
+        // cascade is kept.
+        if(currentState == GameState.wait)
         {
 
             currentState = GameState.move;
@@ -706,5 +722,6 @@ public class Board : MonoBehaviour
         height = WorldData.Levels[currentLevel].height;
         boardLayout = WorldData.Levels[currentLevel].boardLayout;
         sushis = WorldData.Levels[currentLevel].sushis;
+        scoreGoals = WorldData.Levels[currentLevel].scoreGoals;
     }
 }

@@ -1,6 +1,12 @@
 using UnityEngine;
 using TMPro;
 
+public enum GameType
+{
+    Moves,
+    Timer
+}
+
 /// <summary>
 /// Per level, counterValue counts moves or seconds depending on gameType.
 /// </summary>

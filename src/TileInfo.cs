@@ -1,5 +1,12 @@
 using UnityEngine;
 
+public enum TileType
+{
+    Blank,
+    Breakable,
+    Normal
+}
+
 /// <summary>
 /// One special tile placement; x and y must lie inside the board's width and height or the grid
 /// arrays are indexed out of range.
