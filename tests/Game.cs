@@ -37,6 +37,7 @@ public abstract class Game : IDisposable
     {
         Load(scene, change);
         player.Do("click Start");
+        AudioListener.heard.Clear();
         return Board;
     }
 
