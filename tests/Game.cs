@@ -10,13 +10,14 @@ using Xunit;
 public abstract class Game : IDisposable
 {
     protected readonly Scenes scenes;
-    protected readonly Player player = new Player();
+    protected readonly Player player;
 
     protected Game()
     {
         Engine.Reset();
         UnityEngine.Random.InitState(7);
         scenes = new Scenes();
+        player = new Player();
     }
 
     public void Dispose() => Engine.Reset();

@@ -202,13 +202,14 @@ public class LevelTests : Game
     public void LastMoveLosesTheGame()
     {
         scenes.world.Levels[0].levelGoals[0].numberNeeded = 3;
+        scenes.world.Levels[0].levelGoals[1].numberNeeded = 0;
         Play(change: () => Find<EndGameManager>().requirements.counterValue = 1);
         Layout("1,0 s", "2,1 s");
         player.Do("swipe 2 1 down");
         Engine.Run(5);
         Assert.Equal(("0", GameState.lose), (Text("Counter"), Board.currentState));
         Assert.NotNull(GameObject.Find("LosePanel"));
-        // The last move met the Salmon goal, but a lost game is not won.
+        // The last move met the goals, but a lost game is not won.
         Assert.Null(GameObject.Find("WinPanel"));
         Assert.Contains("Lose", Sounds());
     }
