@@ -85,8 +85,9 @@ public class Player
         return "";
     }
 
-    // Runs frames until the board is back in move or the game has ended; a board that waits for
-    // its Start button or the pause is given two seconds.
+    // Runs frames until the board is back in move or the game has ended (then a little more, so
+    // the last cascade lands); a board that waits for its Start button or the pause is given two
+    // seconds.
     public void Settle()
     {
         for (float t = 0; t < 30; t += Engine.FrameTime)
@@ -94,6 +95,11 @@ public class Player
             Engine.Frame();
             Board board = UnityEngine.Object.FindObjectOfType<Board>();
             if (quit || board == null) return;
+            if (board.currentState == GameState.win || board.currentState == GameState.lose)
+            {
+                Engine.Run(5);
+                return;
+            }
             if (board.currentState == GameState.pause ? t >= 2 : board.currentState != GameState.wait) return;
         }
     }

@@ -80,7 +80,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
-        internal static T Clone<T>(T original, Vector3? position) where T : Object
+        internal static T Clone<T>(T original, Vector3 position) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -90,7 +90,7 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
-            if (position.HasValue) copy.transform.position = position.Value;
+            copy.transform.position = position;
             AwakeTree(copy);
             return (T)map[original];
         }
@@ -158,12 +158,10 @@ namespace UnityEngine
 
         static void Step(Coroutine co)
         {
-            co.waitingOn = null;
             co.resumeAt = 0;
             co.resumeFrame = frame + 1;
             if (!co.routine.MoveNext()) { co.done = true; return; }
             if (co.routine.Current is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
-            else if (co.routine.Current is Coroutine inner) co.waitingOn = inner;
         }
 
         static bool Runs(MonoBehaviour b) => !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
@@ -183,7 +181,7 @@ namespace UnityEngine
                 if (co.done) continue;
                 // A coroutine stops with its object.
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
-                if (co.resumeFrame > frame || Time.time + 1e-4f < co.resumeAt || (co.waitingOn != null && !co.waitingOn.done)) continue;
+                if (co.resumeFrame > frame || Time.time + 1e-4f < co.resumeAt) continue;
                 Step(co);
             }
             coroutines.RemoveAll(c => c.done);

@@ -21,7 +21,6 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o ? this == o : other is null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => Engine.Clone(original, position);
 
@@ -92,7 +91,7 @@ namespace UnityEngine
         internal bool awoken;
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public bool CompareTag(string other) => gameObject.CompareTag(other);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
@@ -137,7 +136,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetParent(Transform p) => parent = p;
         public Transform root => parent == null ? this : parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
@@ -154,7 +152,6 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal float resumeAt;
         internal int resumeFrame;
-        internal Coroutine waitingOn;
         internal bool done;
     }
 
