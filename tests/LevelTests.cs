@@ -26,17 +26,18 @@ public class LevelTests : Game
     [Fact]
     public void BoardIsSetUpFromTheLevel()
     {
-        Load("Level_1");
+        Load("Level_0");
         Board board = Board;
-        Assert.Equal((8, 6), (board.width, board.height));
-        Assert.Null(board.allSushi[3, 0]);
-        Assert.Equal(46, UnityEngine.Object.FindObjectsOfType<SushiPieces>().Count(p => board.allSushi[p.Column, p.Row] == p.gameObject));
-        Assert.All(UnityEngine.Object.FindObjectsOfType<SushiPieces>(), p => Assert.Contains(p.tag, Scenes.Kinds.Take(4)));
-        Assert.Equal(new[] { (1, 2), (1, 3), (6, 2), (6, 3) },
+        Assert.Equal((7, 8), (board.width, board.height));
+        Assert.Equal(new[] { (0, 7), (6, 7) }, Enumerable.Range(0, 7).SelectMany(x => Enumerable.Range(0, 8)
+            .Where(y => board.allSushi[x, y] == null).Select(y => (x, y))));
+        Assert.Equal(54, UnityEngine.Object.FindObjectsOfType<SushiPieces>().Count(p => board.allSushi[p.Column, p.Row] == p.gameObject));
+        // The inspector holds three kinds; the level five.
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<SushiPieces>(), p => p.tag == "Cucumber" || p.tag == "Roe");
+        Assert.Equal(new[] { (2, 3), (3, 3), (3, 4), (4, 3) },
             UnityEngine.Object.FindObjectsOfType<BGTile>().Select(t => ((int)t.transform.position.x, (int)t.transform.position.y)).OrderBy(c => c));
         Assert.False(HasLine(board));
-        Assert.Equal((3.5f, 3.5f), (Camera.main.transform.position.x, Camera.main.transform.position.y));
-        Assert.Equal(10f, Camera.main.orthographicSize, 4);
+        Assert.Equal((3f, 4.5f, 6f), (Camera.main.transform.position.x, Camera.main.transform.position.y, Camera.main.orthographicSize));
     }
 
     [Fact]
