@@ -2,6 +2,7 @@
 // into the player's touches and clicks, and prints what the screen would show.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using TMPro;
@@ -46,7 +47,7 @@ public class Player
         {
             "swipe" when words.Length == 4 && int.TryParse(words[1], out int x) && int.TryParse(words[2], out int y) => Swipe(x, y, words[3]),
             "click" when words.Length == 2 => Click(words[1]),
-            "wait" when words.Length == 2 && float.TryParse(words[1], out float seconds) => Wait(seconds),
+            "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds) => Wait(seconds),
             _ => "say: swipe X Y left|right|up|down, click NAME or wait SECONDS",
         };
         if (words[0] != "wait" && !quit) Settle();
