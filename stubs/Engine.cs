@@ -120,22 +120,16 @@ namespace UnityEngine
                 }
         }
 
+        // src/ destroys GameObjects only.
         internal static void Destroy(Object obj, float t)
         {
-            if (t > 0) timed.Add((obj as GameObject ?? ((Component)obj).gameObject, Time.time + t));
-            else DestroyNow(obj);
+            if (t > 0) timed.Add(((GameObject)obj, Time.time + t));
+            else DestroyNow((GameObject)obj);
         }
 
-        static void DestroyNow(Object obj)
+        static void DestroyNow(GameObject go)
         {
-            if (obj is null || obj.destroyed) return;
-            if (obj is Component c)
-            {
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-                return;
-            }
-            var go = (GameObject)obj;
+            if (go is null || go.destroyed) return;
             go.transform.parent = null;
             MarkDestroyed(go);
         }

@@ -21,6 +21,9 @@ public class LevelTests : Game
         b.allSushi[x, y] != null && ((x < b.width - 1 && b.allSushi[x + 1, y] != null && b.SwitchChecking(x, y, Vector2.right))
         || (y < b.height - 1 && b.allSushi[x, y + 1] != null && b.SwitchChecking(x, y, Vector2.up)))));
 
+    // Pieces in the grid that no match has marked.
+    static int Standing(Board b) => b.allSushi.Cast<GameObject>().Count(p => p != null && !p.GetComponent<SushiPieces>().IsMatched);
+
     static SushiPieces Piece(int x, int y) => Board.allSushi[x, y].GetComponent<SushiPieces>();
 
     [Fact]
@@ -95,7 +98,7 @@ public class LevelTests : Game
         player.Do("swipe 2 1 down");
         Assert.Equal(30 + 3 * 20, Score);
         Assert.Equal(GameState.move, Board.currentState);
-        Assert.Equal(54, Board.allSushi.Cast<GameObject>().Count(p => p != null && !p.GetComponent<SushiPieces>().IsMatched));
+        Assert.Equal(54, Standing(Board));
     }
 
     [Fact]
@@ -106,7 +109,7 @@ public class LevelTests : Game
         Play("Level_1", () => Find<EndGameManager>().requirements.gameType = GameType.Moves);
         player.Do("swipe 0 0 up");
         Assert.Equal(GameState.move, Board.currentState);
-        Assert.Equal(46, Board.allSushi.Cast<GameObject>().Count(p => p != null && !p.GetComponent<SushiPieces>().IsMatched));
+        Assert.Equal(46, Standing(Board));
         Assert.False(HasLine(Board));
     }
 
@@ -120,7 +123,7 @@ public class LevelTests : Game
         Board.sushis = Board.sushis.Take(2).ToArray();
         player.Do("swipe 0 5 right");
         Assert.Equal(GameState.move, Board.currentState);
-        Assert.Equal(54, Board.allSushi.Cast<GameObject>().Count(p => p != null && !p.GetComponent<SushiPieces>().IsMatched));
+        Assert.Equal(54, Standing(Board));
         Assert.False(HasLine(Board));
     }
 
