@@ -20,9 +20,9 @@ public class CameraScale : MonoBehaviour
         board = FindObjectOfType<Board>();
         if (board != null)
         {
-            // Width minus one and height plus one centre the view on the piece grid whose cells
+            // Width minus one and height minus one centre the view on the piece grid whose cells
             // start at zero.
-            RepositionCamera(board.width - 1, board.height + 1);
+            RepositionCamera(board.width - 1, board.height - 1);
         }
     }
     void RepositionCamera(float x, float y)

@@ -40,7 +40,7 @@ public class LevelTests : Game
         Assert.Equal(new[] { (2, 3), (3, 3), (3, 4), (4, 3) },
             UnityEngine.Object.FindObjectsOfType<BGTile>().Select(t => ((int)t.transform.position.x, (int)t.transform.position.y)).OrderBy(c => c));
         Assert.False(HasLine(board));
-        Assert.Equal((3f, 4.5f, 6f), (Camera.main.transform.position.x, Camera.main.transform.position.y, Camera.main.orthographicSize));
+        Assert.Equal((3f, 3.5f, 6f), (Camera.main.transform.position.x, Camera.main.transform.position.y, Camera.main.orthographicSize));
     }
 
     [Fact]
