@@ -169,7 +169,7 @@ public class Board : MonoBehaviour
                     Vector2 tempPosition = new Vector2(W, h + offSet);
                     Vector2 tilePosition = new Vector2(W, h);
 
-                    GameObject BgTile = Instantiate(tilePrefab, tilePosition, Quaternion.identity) as GameObject;  //This creates the background of the board
+                    GameObject BgTile = Instantiate(tilePrefab, tilePosition, Quaternion.identity);  //This creates the background of the board
                     BgTile.transform.parent = this.transform;                                                                   //The grid will be a child of the board
                     BgTile.name = "(" + W.ToString() + "," + h.ToString() + ")";                                   //This is the name the grid will appear on the hierarchy "BgTile 1(Clone)"
 
@@ -254,8 +254,7 @@ public class Board : MonoBehaviour
     /// </summary>
     int ColumnOrRow()
     {
-        // The cast yields null if currentMatches is not a List, which would throw on Count.
-        List<GameObject> matchCopy = findMatches.currentMatches as List<GameObject>;
+        List<GameObject> matchCopy = findMatches.currentMatches;
         
         for (int i = 0; i < matchCopy.Count; i++)
         {
@@ -411,13 +410,13 @@ public class Board : MonoBehaviour
             }
             if(goalManager != null)
             {
-                goalManager.CompareMatchToGoal(allSushi[column, row].tag.ToString());
+                goalManager.CompareMatchToGoal(allSushi[column, row].tag);
                 goalManager.UpdateGoals();
             }
 
             //plays on match sound effect
             FindObjectOfType<AudioManager>().PlayThis("Pop");
-            GameObject particle = (GameObject)Instantiate(destroyEffect, allSushi[column, row].transform.position, Quaternion.identity);
+            GameObject particle = Instantiate(destroyEffect, allSushi[column, row].transform.position, Quaternion.identity);
             Destroy(particle, .3f); //after a bit the effect gets removed from the hierarchy when it matches
             Destroy(allSushi[column, row]);//After checks if it matched destroys it.
             // Points grow with the cascade: with scoreValue 10, a piece cleared in the second
@@ -580,7 +579,7 @@ public class Board : MonoBehaviour
     private void SwitchPieces(int column, int row, Vector2 direction)
     {
         // Swaps two grid entries only; the pieces' own Row and Column are unchanged.
-        GameObject holderSushi = allSushi[column + (int)direction.x, row + (int)direction.y] as GameObject;
+        GameObject holderSushi = allSushi[column + (int)direction.x, row + (int)direction.y];
         allSushi[column + (int)direction.x, row + (int)direction.y] = allSushi[column, row];
         allSushi[column, row] = holderSushi;
     }

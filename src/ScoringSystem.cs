@@ -37,7 +37,7 @@ public class ScoringSystem : MonoBehaviour
             int length = board.scoreGoals.Length;
             // For example, a score of 150 with a last goal of 300 fills the bar to 0.5. fillAmount
             // is clamped, so higher scores leave it full.
-            scoreBar.fillAmount = (float)score / (float)board.scoreGoals[length - 1];
+            scoreBar.fillAmount = (float)score / board.scoreGoals[length - 1];
             // The sound plays only when the score lands exactly on the last goal.
             if (score == board.scoreGoals[length - 1])
             {
