@@ -182,7 +182,6 @@ public class Board : MonoBehaviour
                         sushiToUse = Random.Range(0, sushis.Length);
                         iterations++;
                     }
-                    iterations = 0;
                     GameObject sushi = Instantiate(sushis[sushiToUse], tempPosition, Quaternion.identity);//Makes sushipiece appear on the board
                     sushi.GetComponent<SushiPieces>().Row = h;//this tells the row of the sushiPiece created and sets to each spot of the background
                     sushi.GetComponent<SushiPieces>().Column = W;//this tells the column of the sushiPiece created and sets to each spot of the background
@@ -260,8 +259,6 @@ public class Board : MonoBehaviour
         {
             GameObject thisSushi = matchCopy[i];
             SushiPieces sushiPieces = thisSushi.GetComponent<SushiPieces>();//gives access to see if it horizontal
-            int column = sushiPieces.Column;
-            int Row = sushiPieces.Row;
             int ColumnMatchForRowBomb = 0;
             int RowMatchForRowBomb = 0;
             
@@ -515,7 +512,6 @@ public class Board : MonoBehaviour
                         sushiToUse = Random.Range(0, sushis.Length);
                         iterations++;
                     }
-                    iterations = 0;
                     GameObject piece = Instantiate(sushis[sushiToUse], tempPosition, Quaternion.identity);
                     allSushi[W, h] = piece;
                     piece.GetComponent<SushiPieces>().Row = h;//this tells the row of the sushiPiece created and sets to each spot of the background

@@ -78,8 +78,7 @@ public class HintManager : MonoBehaviour
     // Using a random number from the List earlier to pick one that can switch
     GameObject PickOneRandomMatch()
     {
-        List<GameObject> possibleMoves = new List<GameObject>();
-        possibleMoves = FindAllMatches();
+        List<GameObject> possibleMoves = FindAllMatches();
 
         // If there are sushi that can switch, pick one randomly
         if (possibleMoves.Count > 0)
