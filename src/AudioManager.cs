@@ -46,7 +46,7 @@ public class AudioManager : MonoBehaviour
     // Name means the name of the sound past on Sound class
     public void PlayThis(string name)
     {
-        Sound s = Array.Find(sounds, sounds => sounds.name == name);
+        Sound s = Array.Find(sounds, sound => sound.name == name);
         if(s == null)
         {
             Debug.LogWarning("The name of said sound is not found in the current code");
@@ -59,7 +59,7 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void StopSomething(string name)
     {
-        Sound s = Array.Find(sounds, sounds => sounds.name == name);
+        Sound s = Array.Find(sounds, sound => sound.name == name);
         s.source.Stop();
     }
     public void Mute()

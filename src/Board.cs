@@ -253,44 +253,44 @@ public class Board : MonoBehaviour
     /// </summary>
     int ColumnOrRow()
     {
-        List<GameObject> matchCopy = findMatches.currentMatches;
+        List<GameObject> matches = findMatches.currentMatches;
         
-        for (int i = 0; i < matchCopy.Count; i++)
+        for (int i = 0; i < matches.Count; i++)
         {
-            GameObject thisSushi = matchCopy[i];
+            GameObject thisSushi = matches[i];
             SushiPieces sushiPieces = thisSushi.GetComponent<SushiPieces>();//gives access to see if it horizontal
-            int ColumnMatchForRowBomb = 0;
-            int RowMatchForRowBomb = 0;
+            int columnMatches = 0;
+            int rowMatches = 0;
             
-            for (int ii = 0; ii < matchCopy.Count; ii++)
+            for (int ii = 0; ii < matches.Count; ii++)
             {
-                SushiPieces nextSushi = matchCopy[ii].GetComponent<SushiPieces>();
+                SushiPieces nextSushi = matches[ii].GetComponent<SushiPieces>();
                 if (nextSushi != sushiPieces)
                 {
                     if (nextSushi.Column == sushiPieces.Column && nextSushi.CompareTag(thisSushi.tag))
                     {
-                        ColumnMatchForRowBomb ++;
+                        columnMatches ++;
                     }
                     if (nextSushi.Row == sushiPieces.Row && nextSushi.CompareTag(thisSushi.tag))
                     {
-                        RowMatchForRowBomb ++;
+                        rowMatches ++;
                     }
                 }
                
             }   
             // Counts exclude the piece itself, so 4 means five in a line, 3 means four, and 2 and
             // 2 means an L or T shape.
-            if(ColumnMatchForRowBomb == 4 || RowMatchForRowBomb == 4)
+            if(columnMatches == 4 || rowMatches == 4)
             {
               
                 return 1;
             }
-            else if(ColumnMatchForRowBomb == 2 && RowMatchForRowBomb == 2)
+            else if(columnMatches == 2 && rowMatches == 2)
             {
              
                 return 2;
             }
-            else if(ColumnMatchForRowBomb == 3 || RowMatchForRowBomb == 3)
+            else if(columnMatches == 3 || rowMatches == 3)
             {
                 
                 return 3;

@@ -38,7 +38,7 @@ public class EndGameManager : MonoBehaviour
     public EndGameRequirements requirements;
     [Tooltip("Current Time/Moves left")]
     [SerializeField] private int currentCounterValue;
-    int que = 0 ;
+    int startingCounterValue = 0;
     Board board;
     float timerSeconds;
     // Start is called before the first frame update
@@ -82,17 +82,17 @@ public class EndGameManager : MonoBehaviour
         {
 
             currentCounterValue--;
-            que = requirements.counterValue;
+            startingCounterValue = requirements.counterValue;
           
             counterDownTxt.text = "" + currentCounterValue;
             // The warning sound plays at exactly half, then at every step at or below a third:
             // with 30 it plays at 15 and each step from 10 down.
-            if (currentCounterValue == que / 2)
+            if (currentCounterValue == startingCounterValue / 2)
             {
                 FindObjectOfType<AudioManager>().PlayThis("Timer");
 
             }
-            if(currentCounterValue <= que /3)
+            if(currentCounterValue <= startingCounterValue /3)
             {
                 FindObjectOfType<AudioManager>().PlayThis("Timer");
 
